@@ -1,0 +1,11 @@
+namespace TALRORO.Common.ActiveDirectory
+{
+    public enum ADTypeEnum
+    {
+        Server,
+        OU,
+        SubOU,
+        Group,
+        USER
+    }
+}

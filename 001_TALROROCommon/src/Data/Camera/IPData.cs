@@ -1,0 +1,4 @@
+namespace TALRORO.Common.Data.Camera
+{
+    public delegate void NotifySearch(IPCamera ipCamera, string msg);
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace TALRORO.Common.Data.Camera
+{
+    public class WorkMessage : EventArgs
+    {
+        public bool IsSuccess { get;set;}
+    }
+}

@@ -1,0 +1,12 @@
+namespace TALRORO.Common.Enums
+{
+    public enum EnumFolderType
+    {
+        audio,
+        video,
+        xml,
+        all,
+        image
+
+    }
+}

@@ -1,0 +1,8 @@
+namespace TALRORO.Common.Enums
+{
+    public enum EnumOperations
+    {
+        Set=0,
+        Update
+    }
+}

@@ -1,0 +1,8 @@
+namespace TALRORO.Common.Enums
+{
+    public enum EnumStoreType
+    {
+        Win8,
+        WindowsPhone
+    }
+}

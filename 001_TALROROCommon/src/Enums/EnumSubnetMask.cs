@@ -1,0 +1,9 @@
+namespace TALRORO.Common.Enums
+{
+    public enum EnumSubnetMask
+    {
+        One,
+        Two,
+        Three
+    }
+}

@@ -1,0 +1,8 @@
+namespace TALRORO.Common.Enums
+{
+    public enum EnumUserType
+    {
+        UserName =0,
+        Email
+    }
+}

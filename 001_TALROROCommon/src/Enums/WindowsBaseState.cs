@@ -1,0 +1,8 @@
+namespace TALRORO.Common.Enums
+{
+    public enum WindowsBaseState
+    {
+        Normal,
+        Max
+    }
+}

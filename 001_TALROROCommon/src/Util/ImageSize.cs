@@ -1,0 +1,9 @@
+namespace TALRORO.Common.Util
+{
+    public enum ImageSize
+    {
+        Thumbnail,
+        Preview,
+        Original
+    }
+}

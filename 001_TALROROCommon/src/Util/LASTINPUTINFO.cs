@@ -1,0 +1,9 @@
+namespace TALRORO.Common.Util
+{
+    struct LASTINPUTINFO
+    {
+        public uint cbSize;
+
+        public uint dwTime;
+    }
+}

@@ -1,0 +1,6 @@
+using System.ServiceProcess;
+
+namespace TALRORO.Common.Util
+{
+    enum SvcAction { Start, Stop, Reboot }
+}

@@ -1,0 +1,10 @@
+namespace TALRORO.Common.WebDAV
+{
+    public enum DriveMappingSettingUser
+    {
+        AllUser,
+        SpecifiedUser,
+        SubGroup,
+        History
+    }
+}
