@@ -1,5 +1,6 @@
 using TALRORO.Common;
 using TALRORO.Common.API;
+using TALRORO.Common.DataAccess;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;

@@ -71,6 +71,11 @@ namespace TALRORO.Common.API
             
         }
 
+        public String GetBaseUrlWithSessionID(String appURL)
+        {
+            return GetBaseUrlWithSessionID(appURL, false);
+        }
+
         public String GetBaseUrlWithSessionID(String appURL, bool isSecurity)
         {
             String prot = "http://";
@@ -423,6 +428,11 @@ namespace TALRORO.Common.API
         }
 
         public abstract void SendRequestToServer();
+        protected void BeginSendRequest(String url, String _postData)
+        {
+            BeginSendRequest(url, _postData, null, null, null);
+        }
+
         protected void BeginSendRequest(String url, String _postData, List<UploadFileInfo> _files, Stream _outputFileStream, Action<ProgressInfo> _funcProgress)
         {
             this.postData = _postData;

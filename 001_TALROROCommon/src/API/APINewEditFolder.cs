@@ -25,20 +25,20 @@ namespace TALRORO.Common.API
                 {
                     param = string.Format("folderPath={0}&folderDescr={1}&folderCaption={2}",
                             Uri.EscapeDataString(editObj.ObjPath) + Uri.EscapeDataString(this.NewName),
-                            editObj.ObjDescr, editObj.ObjCaption);
+                            Uri.EscapeDataString(editObj.ObjDescr ?? ""), Uri.EscapeDataString(editObj.ObjCaption ?? ""));
                 }
                 else
                 {
                     param = string.Format("folderPath={0}&folderDescr={1}&folderCaption={2}",
                             Uri.EscapeDataString(editObj.ObjPath) + "\\" + Uri.EscapeDataString(this.NewName),
-                            editObj.ObjDescr, editObj.ObjCaption);
+                            Uri.EscapeDataString(editObj.ObjDescr ?? ""), Uri.EscapeDataString(editObj.ObjCaption ?? ""));
                 }
             }
             else
             {
 
                 param = string.Format("folderPath={0}&newFolderName={1}&folderDescr={2}&folderCaption={3}",
-                    editObj.ObjPath, editObj.ObjName, editObj.ObjDescr, editObj.ObjCaption);
+                    Uri.EscapeDataString(editObj.ObjPath), Uri.EscapeDataString(editObj.ObjName), Uri.EscapeDataString(editObj.ObjDescr ?? ""), Uri.EscapeDataString(editObj.ObjCaption ?? ""));
             }
             BeginSendRequest(url, param);
         }

@@ -21,7 +21,7 @@ namespace TALRORO.Common.API
         public override void SendRequestToServer()
         {
             string url = GetBaseUrlWithSessionID(APIURLsPool.API_CreatNewUser, false);
-            string param = string.Format("username={0}&password={1}&email={2}", username, password, EmailAddress);
+            string param = string.Format("username={0}&password={1}&email={2}", Uri.EscapeDataString(username), Uri.EscapeDataString(password), Uri.EscapeDataString(EmailAddress));
             BeginSendRequest(url, param);
         }
 

@@ -1,10 +1,7 @@
 using System;
-using TALRORO.Common.Components;
 using TALRORO.Common.Util;
 using TALRORO.Common.Share;
 using System.Windows;
-using Microsoft.AspNet.SignalR.Client;
-using Newtonsoft.Json.Linq;
 using System.Windows.Controls;
 
 namespace TALRORO.Common.Share
@@ -93,7 +90,7 @@ namespace TALRORO.Common.Share
                 return false;
             }
 
-            if (!Util.LogUtil.IsIsAvailableEmailAddress(email))
+            if (!Zenvivan.Common.Util.LogUtil.IsIsAvailableEmailAddress(email))
             {
                 System.Windows.MessageBox.Show("Invalid email address");
                 return false;

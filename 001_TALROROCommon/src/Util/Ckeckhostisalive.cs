@@ -28,7 +28,7 @@ namespace TALRORO.Common.Util
                 catch (Exception ex)
                 {
                     var timespan = DateTime.Now - start;
-                    LogUtil.LogError("Host=" + host + "; port=" + port + "; cost=" + timespan.TotalMilliseconds + "ms " + ex.Message);
+                    Zenvivan.Common.Util.LogUtil.LogError("Host=" + host + "; port=" + port + "; cost=" + timespan.TotalMilliseconds + "ms " + ex.Message);
                 }
                 finally
                 { try { tcpClient.Close(); } catch { } }

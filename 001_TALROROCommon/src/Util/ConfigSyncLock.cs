@@ -1,7 +1,5 @@
 using System.Collections.Concurrent;
 using System.ServiceProcess;
-using Microsoft.AspNet.SignalR.Client;
-using Newtonsoft.Json;
 
 namespace TALRORO.Common.Util
 {

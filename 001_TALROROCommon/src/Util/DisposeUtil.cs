@@ -1,16 +1,12 @@
 using System;
 using System.Collections.Concurrent;
-using Microsoft.AspNet.SignalR.Client;
-using TALRORO.Common.Driver.Parser;
-using Newtonsoft.Json;
 using System.Security.Cryptography;
 using System.Net.Sockets;
 using System.Net.NetworkInformation;
-using TALRORO.Common.Timer;
+using Zenvivan.Common.Util;
 using System.ServiceProcess;
 using System.Security.Permissions;
 using System.Runtime.Serialization.Formatters.Binary;
-using TALRORO.Common.Web.Query;
 
 namespace TALRORO.Common.Util
 {

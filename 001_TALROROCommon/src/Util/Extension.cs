@@ -4,18 +4,13 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Text;
-using Microsoft.AspNet.SignalR.Client;
-using TALRORO.Common.Driver.Parser;
-using Newtonsoft.Json;
 using System.Security.Cryptography;
 using System.Net.Sockets;
 using System.Net.NetworkInformation;
-using TALRORO.Common.Timer;
 using System.ServiceProcess;
 using System.Security.Permissions;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Net;
-using TALRORO.Common.Web.Query;
 
 namespace TALRORO.Common.Util
 {

@@ -4,6 +4,9 @@ namespace TALRORO.Common.Util
     {
         Thumbnail,
         Preview,
-        Original
+        Original,
+        // names the pages use: list icon and detail preview
+        IconMiddle = Thumbnail,
+        MEDIUM_ICON = Preview
     }
 }

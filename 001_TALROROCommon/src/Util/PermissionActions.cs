@@ -6,6 +6,12 @@ namespace TALRORO.Common.Util
         NewUpload = 1,
         Edit = 2,
         HoldOn = 3,
-        MyStorageMain = 4
+        MyStorageMain = 4,
+        Download = 5,
+        // names the pages use, joined to the rules UIUtil.CheckPermission has
+        READ = NewUpload,
+        DELETE = Edit,
+        EDIT = Edit,
+        OPEN = Download
     }
 }

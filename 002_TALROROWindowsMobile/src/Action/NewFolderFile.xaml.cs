@@ -26,7 +26,7 @@ namespace TALRORO.WindowsMobile.Action
 
         private void GetToolBarTxt()
         {
-            (this.ApplicationBar.Buttons[0] as ApplicationBarIconButton).Text = AppResource.toolbarBtnMoveGallery;
+            (this.ApplicationBar.Buttons[0] as ApplicationBarIconButton).Text = AppResource.toolbarBtnOK;
             (this.ApplicationBar.Buttons[1] as ApplicationBarIconButton).Text = AppResource.toolbarBtnCancle;
         }
 

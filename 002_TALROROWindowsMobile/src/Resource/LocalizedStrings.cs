@@ -1,6 +1,5 @@
 using TALRORO;
 using TALRORO.Common;
-using TALRORO.Common.Helper;
 using TALRORO.WindowsMobile;
 using TALRORO.WindowsMobile.Resource;
 using ImageTools.IO.Gif;

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 
 using TALRORO.WindowsMobileLibrary;
-using TALRORO.WindowsMobile.Model.FooterBase;
 using TALRORO.WindowsMobile.Action;
 using TALRORO.Common;
 using Zenvivan.Common.Util;

@@ -5,12 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using TALRORO.Common.DataAccess;
-using TALRORO.Common.ExceptionHandler;
-using TALRORO.Common.Resource;
-using TALRORO.Common.Tool.API;
 using TALRORO.Common.Util;
-using TALRORO.Common.WebAPI;
-using TALRORO.WindowsMobile.Common;
 using TALRORO.WindowsMobile.Resource;
 using Microsoft.Phone.Tasks;
 

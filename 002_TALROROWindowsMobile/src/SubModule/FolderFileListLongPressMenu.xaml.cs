@@ -8,6 +8,7 @@ using System.Windows.Shapes;
 using TALRORO.Common.DataAccess;
 using TALRORO.Common.Util;
 using TALRORO.WindowsMobile.Resource;
+using Microsoft.Phone.Controls;
 using Microsoft.Phone.Shell;
 using Microsoft.Phone.Tasks;
 using TALRORO.WindowsMobileLibrary;

@@ -69,15 +69,18 @@ namespace TALRORO.WindowsMobile.SubModule
             if (CheckInfo())
             {
                 UploadTextDoc();
-                apiUtil.APIUpload(this.TextPath.Text, upFile, GetProGressInfo, UploadComplete, isOverwrite);
                 ControlBase info = new ProgressBarUpDownLoad();
 
                 PopBarOpen(info);
+                apiUtil.APIUpload(this.TextPath.Text, upFile, GetProGressInfo, UploadComplete, isOverwrite);
             }
         }
         public void GetProGressInfo(ProgressInfo bar)
         {
-            (pop.Child as ProgressBarUpDownLoad).SetProgressInfo(bar);
+            this.Dispatcher.BeginInvoke(() =>
+            {
+                (pop.Child as ProgressBarUpDownLoad).SetProgressInfo(bar);
+            });
         }
 
         public void UploadComplete(FuncResult<long> frt)

@@ -4,13 +4,8 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using TALRORO.Common.DataAccess;
-using TALRORO.Common.Resource;
 using TALRORO.Common.Util;
 using TALRORO.WindowsMobile.Resource;
-using TALRORO.WindowsMobile.Tool.ForModule.FileOperate;
-using TALRORO.WindowsMobile.Tool.UIListener;
-using TALRORO.WindowsMobile.Tool.WebHelper;
-using TALRORO.WindowsMobileLibrary.Util;
 
 namespace TALRORO.WindowsMobile.SubModule
 {
