@@ -131,6 +131,7 @@ namespace PhoneHost
         {
             if (httpListener != null)
                 return;
+            CountedWebRequest.Register();
             httpListener = new ActivityListener
             {
                 ShouldListenTo = s => s.Name == "System.Net.Http",
@@ -143,7 +144,7 @@ namespace PhoneHost
 
         public void Settle()
         {
-            Dispatcher.Settle(Quiet, MaxWait, () => Volatile.Read(ref httpInFlight) > 0);
+            Dispatcher.Settle(Quiet, MaxWait, () => Volatile.Read(ref httpInFlight) > 0 || CountedWebRequest.Busy);
         }
 
         // pumps the UI dispatcher until the condition holds (true) or the timeout passes (false)

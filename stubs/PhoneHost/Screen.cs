@@ -113,6 +113,8 @@ namespace PhoneHost
                 return ": " + ((ProgressBar)e).Value + "/" + ((ProgressBar)e).Maximum;
             if (e is Image)
                 return ((Image)e).Source == null ? ": (no image)" : ": (image)";
+            if (e is ImageTools.Controls.AnimatedImage)
+                return ((ImageTools.Controls.AnimatedImage)e).Source == null ? ": (no image)" : ": (image)";
             return null;
         }
 

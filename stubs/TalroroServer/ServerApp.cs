@@ -480,10 +480,12 @@ namespace TalroroServer
             return 0;
         }
 
-        // size=th|pv get the same bytes as the original; only a full download counts against the allowance
+        // size=th|pv get the same bytes as the original; only a full download counts against the allowance.
+        // The web links of FileSystemUtil name the file by fileID (in the share shareID when share=true) instead of filePath.
         private int Download(Call c)
         {
-            Loc l = Store.Resolve(c.User, c.P("filePath"));
+            Loc l = c.P("filePath") == "" && c.P("fileID") != "" ? Store.ResolveId(c.User, c.P("fileID"), c.P("share") == "true" ? c.P("shareID") : null)
+                : Store.Resolve(c.User, c.P("filePath"));
             if (l == null || l.Node == null || !l.Node.IsFile)
             {
                 return Fail(c, 2, "file not found");

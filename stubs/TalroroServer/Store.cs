@@ -290,6 +290,31 @@ namespace TalroroServer
             return path.StartsWith("\\") ? Walk(new Loc { Owner = user, Node = user.Root, Perm = 7 }, Segs(path)) : null;
         }
 
+        // the node with that id in user's own tree, or in the share shareId when it is not null; null when not found
+        public Loc ResolveId(Account user, string id, string shareId)
+        {
+            Share s = shareId == null ? null : SharesFor(user).FirstOrDefault(x => x.Id.ToString(CultureInfo.InvariantCulture) == shareId);
+            if (shareId != null && s == null)
+            {
+                return null;
+            }
+            return FindId(s == null ? new Loc { Owner = user, Node = user.Root, Perm = 7 } : new Loc { Owner = s.Owner, Node = s.Folder, Perm = s.Perm, ShareId = s.Id }, id);
+        }
+
+        private static Loc FindId(Loc l, string id)
+        {
+            foreach (Node k in l.Node.Kids)
+            {
+                Loc f = new Loc { Owner = l.Owner, Node = k, Parent = l.Node, Perm = l.Perm, ShareId = l.ShareId };
+                f = k.Id.ToString(CultureInfo.InvariantCulture) == id ? f : FindId(f, id);
+                if (f != null)
+                {
+                    return f;
+                }
+            }
+            return null;
+        }
+
         private static Loc Walk(Loc l, string[] segs)
         {
             foreach (string s in segs)

@@ -57,6 +57,9 @@ namespace TALRORO.WindowsMobile.Action
             camera.Completed += new EventHandler<PhotoResult>(picTask_Completed);
             picTask.Completed += new EventHandler<PhotoResult>(picTask_Completed);
             this.GetToolBarTxt();
+            // an empty list before any empty folder was tapped: the root \ allows new items, \\ does not
+            PhoneApplicationService.Current.State["MyStorageLastClick"] = true;
+            PhoneApplicationService.Current.State["ShareLastClick"] = false;
         }
 
         /// <summary>
@@ -524,6 +527,7 @@ namespace TALRORO.WindowsMobile.Action
                 {
                     FolderFileListView.Visibility = Visibility.Collapsed;
                     ShowEmptyModControl.Visibility = Visibility.Visible;
+                    FolderFileListView.ItemsSource = new List<ObjItem>(); // the new item checks see this folder's names
                     if (txtFolderPosition.Text.EndsWith("\\"))
                     {
                         txtFolderPosition.Text = txtFolderPosition.Text + selectItem.ObjName;
@@ -538,6 +542,7 @@ namespace TALRORO.WindowsMobile.Action
                 {
                     ShareListView.Visibility = Visibility.Collapsed;
                     ShareEmptyModControl.Visibility = Visibility.Visible;
+                    ShareListView.ItemsSource = new List<ObjItem>(); // the new item checks see this folder's names
                     if (txtSharePosition.Text.EndsWith(@"\\") || txtSharePosition.Text.EndsWith("\\"))
                     {
                         txtSharePosition.Text = txtSharePosition.Text + selectItem.ObjName;
@@ -636,12 +641,14 @@ namespace TALRORO.WindowsMobile.Action
                 {
                     FolderFileListView.Visibility = Visibility.Collapsed;
                     ShowEmptyModControl.Visibility = Visibility.Visible;
+                    FolderFileListView.ItemsSource = listContext;
                     conditon = (bool)PhoneApplicationService.Current.State["MyStorageLastClick"];
                 }
                 else if (PagePivot.SelectedIndex == 1)
                 {
                     ShareListView.Visibility = Visibility.Collapsed;
                     ShareEmptyModControl.Visibility = Visibility.Visible;
+                    ShareListView.ItemsSource = listContext;
                     conditon = (bool)PhoneApplicationService.Current.State["ShareLastClick"];
                 }
 

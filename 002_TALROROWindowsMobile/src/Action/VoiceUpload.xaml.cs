@@ -211,7 +211,7 @@ namespace TALRORO.WindowsMobile.Action
         private void UploadCanel_click(object sender, EventArgs e)
         {
             this.ClearAllEvents(this.ApplicationBar.Buttons[0] as ApplicationBarIconButton, "UploadVoice");
-            this.ClearAllEvents(this.ApplicationBar.Buttons[0] as ApplicationBarIconButton, "UploadCanel_click");
+            this.ClearAllEvents(this.ApplicationBar.Buttons[1] as ApplicationBarIconButton, "UploadCanel_click");
             this.ApplicationBar = null;
         }
         private void UploadVoice_click(object sender, EventArgs e)

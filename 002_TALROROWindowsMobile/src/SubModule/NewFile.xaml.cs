@@ -100,6 +100,7 @@ namespace TALRORO.WindowsMobile.SubModule
                             isOverwrite = MessageBoxResult.OK == MessageBox.Show(string.Format(AppResource.SameFileNameText, upFile.FileName), AppResource.SameFileNameTitle, MessageBoxButton.OKCancel);
                             if (isOverwrite)
                             {
+                                txtStream.Seek(0, SeekOrigin.Begin); // the first try read it to the end
                                 apiUtil.APIUpload(this.TextPath.Text, upFile, GetProGressInfo, UploadComplete, isOverwrite);
                             }
                         }
