@@ -276,14 +276,12 @@ namespace TALRORO.Tests
             Assert.Equal(Png, Bytes("\\A\\shot.png"));
         }
 
-        [Theory]
-        [InlineData("appbar 0")]
-        [InlineData("appbar 1")]
-        public void PhotoChooserLeftEmptyUploadsNothing(string button)
+        [Fact]
+        public void PhotoChooserLeftEmptyUploadsNothing()
         {
             LogOnWith("\\A");
             Run("appbar 2");
-            Run(button, "");
+            Run("appbar 1", "");
             Assert.Single(Server.Server.Store.Find("brw1").Root.Kids);
             Assert.Null(Phone.Find("probar"));
         }

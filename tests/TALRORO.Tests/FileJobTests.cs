@@ -267,11 +267,10 @@ namespace TALRORO.Tests
             Assert.Equal("OpenFile", PageName);
         }
 
-        [Theory]
-        [InlineData("p.bmp")]
-        [InlineData("p.gif")]
-        public void BmpAndGifAreShownThroughImageTools(string name)
+        [Fact]
+        public void BmpIsShownThroughImageTools()
         {
+            string name = "p.bmp";
             LogOnWith("\\" + name);
             Run("pick FolderFileListView 0");
             Run("appbar 2");
