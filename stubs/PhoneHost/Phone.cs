@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.IO.IsolatedStorage;
@@ -26,8 +25,6 @@ namespace PhoneHost
 {
     public sealed class Phone
     {
-        private static int httpInFlight;
-        private static ActivityListener httpListener;
         private readonly StringBuilder output = new StringBuilder();
         private readonly TextWriter echo;
         private readonly TextReader input;
@@ -91,7 +88,7 @@ namespace PhoneHost
             CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = c;
             HostIO.Print = Print;
             HostIO.Ask = Ask;
-            WatchHttp();
+            CountedWebRequest.Register();
             lock (Popup.OpenPopups)
                 Popup.OpenPopups.Clear();
             WellaNoSystem.Instance.SessionID = null;
@@ -126,25 +123,9 @@ namespace PhoneHost
                 return XDocument.Load(s).Descendants("DefaultTask").First().Attribute("NavigationPage").Value.TrimStart('/');
         }
 
-        // counts open HTTP requests (the app's WebRequests run on HttpClient)
-        private static void WatchHttp()
-        {
-            if (httpListener != null)
-                return;
-            CountedWebRequest.Register();
-            httpListener = new ActivityListener
-            {
-                ShouldListenTo = s => s.Name == "System.Net.Http",
-                Sample = (ref ActivityCreationOptions<ActivityContext> o) => ActivitySamplingResult.PropagationData,
-                ActivityStarted = a => Interlocked.Increment(ref httpInFlight),
-                ActivityStopped = a => Interlocked.Decrement(ref httpInFlight)
-            };
-            ActivitySource.AddActivityListener(httpListener);
-        }
-
         public void Settle()
         {
-            Dispatcher.Settle(Quiet, MaxWait, () => Volatile.Read(ref httpInFlight) > 0 || CountedWebRequest.Busy);
+            Dispatcher.Settle(Quiet, MaxWait, () => CountedWebRequest.Busy);
         }
 
         // pumps the UI dispatcher until the condition holds (true) or the timeout passes (false)
