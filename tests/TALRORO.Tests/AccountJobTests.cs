@@ -12,19 +12,9 @@ namespace TALRORO.Tests
     // session timeout, my account, suspend/resume.
     public class AccountJobTests : AppJobTest
     {
-        private static string Box(string text)
-        {
-            return "[MessageBox] " + text;
-        }
-
         private static IsolatedStorageSettings Settings
         {
             get { return IsolatedStorageSettings.ApplicationSettings; }
-        }
-
-        private string PageName
-        {
-            get { return Phone.Page.GetType().Name; }
         }
 
         // acc1 (password pw) with a folder or file on the server

@@ -16,6 +16,18 @@ namespace TALRORO.Tests
             Phone = Phone.Start(Server.Host, true);
         }
 
+        // a message box as the host prints it
+        protected static string Box(string text)
+        {
+            return "[MessageBox] " + text;
+        }
+
+        // the type name of the page shown
+        protected string PageName
+        {
+            get { return Phone.Page.GetType().Name; }
+        }
+
         // one typed command with the answers to the questions it raises; returns what the phone printed
         protected string Run(string command, params string[] answers)
         {

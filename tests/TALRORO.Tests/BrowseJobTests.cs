@@ -15,16 +15,6 @@ namespace TALRORO.Tests
         // a real 8x8 PNG
         private static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAgAAAAICAIAAABLbSncAAAAEklEQVR4nGP4z8CAFWEXHbQSACj/P8Fu7N9hAAAAAElFTkSuQmCC");
 
-        private static string Box(string text)
-        {
-            return "[MessageBox] " + text;
-        }
-
-        private string PageName
-        {
-            get { return Phone.Page.GetType().Name; }
-        }
-
         // brw1 logged on with these folders (no dot) and files (a PNG for .png, else "bytes of PATH") in its tree
         private string LogOnWith(params string[] paths)
         {

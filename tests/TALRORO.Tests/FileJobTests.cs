@@ -27,20 +27,10 @@ namespace TALRORO.Tests
             [".gif"] = "R0lGODlhAQABAIAAAAAAAP///ywAAAAAAQABAAACAkQBADs=",
         };
 
-        private static string Box(string text)
-        {
-            return "[MessageBox] " + text;
-        }
-
         private static byte[] Content(string name)
         {
             string b64;
             return Pictures.TryGetValue(Path.GetExtension(name), out b64) ? Convert.FromBase64String(b64) : Encoding.UTF8.GetBytes("bytes of " + name);
-        }
-
-        private string PageName
-        {
-            get { return Phone.Page.GetType().Name; }
         }
 
         private Store Store
