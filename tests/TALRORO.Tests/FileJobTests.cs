@@ -355,7 +355,9 @@ namespace TALRORO.Tests
             string said = Run("tap " + button);
             Assert.Contains("[WebBrowser] http://" + Server.Host + "/api/secure/autologon.aspx?returnUrl="
                 + Uri.EscapeDataString(DictUtil.GetValue(setting)) + Node("\\Docs").Id + "&sesID=" + WellaNoSystem.Instance.SessionID, said);
-            Assert.DoesNotContain("popup:", Run("show"));
+            string shown = Run("show");
+            Assert.DoesNotContain("popup:", shown);
+            Assert.Contains("appbar:", shown);
         }
 
         // own folder, own file, a share's folder (permission 7), a share's folder the user may not change (5)
@@ -407,11 +409,25 @@ namespace TALRORO.Tests
             Run("go /Action/VoiceUpload.xaml?UploadPath=\\Voice");
             Run("tap btnReCordVoice", file);
             Run("tap btnReCordVoiceOver");
-            Assert.Contains("[SoundEffect] playing " + sound.Length + " bytes", Run("tap btnReCordVoicePlay"));
+            // a second take replaces the first and is uploaded once
+            string take = Path.Combine(Server.DataFolder, "take.wav");
+            File.WriteAllBytes(take, sound.Take(1000).ToArray());
+            Run("tap btnReCordVoice", take);
+            Run("tap btnReCordVoiceOver");
+            Assert.Contains("[SoundEffect] playing 1000 bytes", Run("tap btnReCordVoicePlay"));
             Run("appbar 0");
             Run("type txtVoiceName memo");
             Run("appbar 0");
-            Assert.Equal(sound, Bytes("\\Voice\\memo.wav"));
+            Assert.Equal(sound.Take(1000), Bytes("\\Voice\\memo.wav"));
+            Assert.Equal("FolderFileList", PageName);
+            // a second visit records and uploads like the first
+            Run("go /Action/VoiceUpload.xaml?UploadPath=\\Voice");
+            Run("tap btnReCordVoice", file);
+            Run("tap btnReCordVoiceOver");
+            Run("appbar 0");
+            Run("type txtVoiceName memo2");
+            Assert.DoesNotContain("[crash]", Run("appbar 0"));
+            Assert.Equal(sound, Bytes("\\Voice\\memo2.wav"));
             Assert.Equal("FolderFileList", PageName);
         }
     }

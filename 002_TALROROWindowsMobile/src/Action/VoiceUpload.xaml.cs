@@ -27,7 +27,6 @@ namespace TALRORO.WindowsMobile.Action
         public VoiceUpload()
         {
             InitializeComponent();
-            mic.BufferReady += new EventHandler<EventArgs>(mic_BufferReady);
             timer = new DispatcherTimer();
             timer.Interval = new TimeSpan(0, 0, 1);
             timer.Tick += new EventHandler(timer_Tick);
@@ -90,12 +89,14 @@ namespace TALRORO.WindowsMobile.Action
             btnReCordVoiceOver.IsEnabled = true;
             btnReCordVoice.IsEnabled = false;
             timer.Start();
+            mic.BufferReady += new EventHandler<EventArgs>(mic_BufferReady);
             mic.Start();
         }
 
         private void btnReCordVoiceOver_Click(object sender, RoutedEventArgs e)
         {
             mic.Stop();
+            mic.BufferReady -= mic_BufferReady;
             timer.Stop();
             mStream.Close();
             SetUploadAppBar();
@@ -178,21 +179,29 @@ namespace TALRORO.WindowsMobile.Action
         protected override void OnNavigatedTo(NavigationEventArgs e)
         {
             path = NavigationContext.QueryString["UploadPath"];
+            ((Application.Current.Resources["VoiceUpload"] as ApplicationBar).Buttons[0] as ApplicationBarIconButton).Click += UploadVoice_click;
+            ((Application.Current.Resources["VoiceUpload"] as ApplicationBar).Buttons[1] as ApplicationBarIconButton).Click += UploadCanel_click;
+            ((Application.Current.Resources["EditMod"] as ApplicationBar).Buttons[0] as ApplicationBarIconButton).Click += Yes_click;
+            ((Application.Current.Resources["EditMod"] as ApplicationBar).Buttons[1] as ApplicationBarIconButton).Click += Canel_Click;
+        }
+
+        protected override void OnNavigatedFrom(NavigationEventArgs e)
+        {
+            ((Application.Current.Resources["VoiceUpload"] as ApplicationBar).Buttons[0] as ApplicationBarIconButton).Click -= UploadVoice_click;
+            ((Application.Current.Resources["VoiceUpload"] as ApplicationBar).Buttons[1] as ApplicationBarIconButton).Click -= UploadCanel_click;
+            ((Application.Current.Resources["EditMod"] as ApplicationBar).Buttons[0] as ApplicationBarIconButton).Click -= Yes_click;
+            ((Application.Current.Resources["EditMod"] as ApplicationBar).Buttons[1] as ApplicationBarIconButton).Click -= Canel_Click;
         }
 
         private void SetUploadAppBar()
         {
             this.ApplicationBar = Application.Current.Resources["VoiceUpload"] as ApplicationBar;
-            (this.ApplicationBar.Buttons[0] as ApplicationBarIconButton).Click += UploadVoice_click;
-            (this.ApplicationBar.Buttons[1] as ApplicationBarIconButton).Click += UploadCanel_click;
         }
 
 
         private void SetEditAppBar()
         {
             this.ApplicationBar = Application.Current.Resources["EditMod"] as ApplicationBar;
-            (this.ApplicationBar.Buttons[0] as ApplicationBarIconButton).Click += Yes_click;
-            (this.ApplicationBar.Buttons[1] as ApplicationBarIconButton).Click += Canel_Click;
         }
         private void Yes_click(object sender, EventArgs e)
         {

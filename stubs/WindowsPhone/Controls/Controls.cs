@@ -75,7 +75,10 @@ namespace System.Windows.Controls
         {
             base.OnClick();
             if (NavigateUri != null)
+            {
                 HostIO.Print("[WebBrowser] " + NavigateUri.OriginalString);
+                Microsoft.Phone.Tasks.AppCover.Run();
+            }
         }
     }
 

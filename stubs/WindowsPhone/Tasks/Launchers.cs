@@ -1,5 +1,6 @@
 // Stand-in for Windows Phone 8's Microsoft.Phone.Tasks launchers: WebBrowserTask and MediaPlayerLauncher
-// (with MediaPlaybackControls, MediaLocationType). Show prints what the phone would open.
+// (with MediaPlaybackControls, MediaLocationType). Show prints what the phone would open; the app is left and
+// comes back as with a chooser.
 using System;
 using System.Windows;
 
@@ -31,6 +32,7 @@ namespace Microsoft.Phone.Tasks
         public void Show()
         {
             HostIO.Print("[WebBrowser] " + URL);
+            AppCover.Run();
         }
     }
 
@@ -43,6 +45,7 @@ namespace Microsoft.Phone.Tasks
         public void Show()
         {
             HostIO.Print("[MediaPlayer] " + Media);
+            AppCover.Run();
         }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for Windows Phone 8's Microsoft.Phone.Tasks choosers: TaskResult, TaskEventArgs, PhotoResult,
 // CameraCaptureTask and PhotoChooserTask. The host names an image file ("" cancels); the app is left and comes back
-// as on the phone, and Completed arrives through the UI dispatcher.
+// as on the phone (AppCover, which the launchers share), and Completed arrives through the UI dispatcher.
 using System;
 using System.IO;
 using System.Windows;
@@ -38,15 +38,11 @@ namespace Microsoft.Phone.Tasks
         public Stream ChosenPhoto { get; internal set; }
     }
 
-    public abstract class ChooserBase<TTaskEventArgs> where TTaskEventArgs : TaskEventArgs
+    // a task covers the app: the page is left and the app deactivated; the task runs; on return the app is activated,
+    // back runs, then the page is shown again (all on the UI dispatcher)
+    internal static class AppCover
     {
-        public event EventHandler<TTaskEventArgs> Completed;
-
-        public abstract void Show();
-
-        // after the caller returns the chooser covers the app: the page is left and the app deactivated; on return the
-        // app is activated, Completed is raised, then the page is shown again (all on the UI dispatcher)
-        internal void Run(Func<TTaskEventArgs> choose)
+        internal static void Run(Action task = null, Action back = null)
         {
             Dispatcher.UI.BeginInvoke(() =>
             {
@@ -57,14 +53,28 @@ namespace Microsoft.Phone.Tasks
                     page.NavigatedFrom(new NavigationEventArgs(null, new Uri("app://external/"), NavigationMode.New));
                 }
                 PhoneApplicationService.Current.RaiseDeactivated();
-                TTaskEventArgs e = choose();
+                task?.Invoke();
                 PhoneApplicationService.Current.RaiseActivated();
-                Completed?.Invoke(this, e);
+                back?.Invoke();
                 if (page != null)
                 {
                     page.NavigatedTo(new NavigationEventArgs(page, page.Uri, NavigationMode.Back));
                 }
             });
+        }
+    }
+
+    public abstract class ChooserBase<TTaskEventArgs> where TTaskEventArgs : TaskEventArgs
+    {
+        public event EventHandler<TTaskEventArgs> Completed;
+
+        public abstract void Show();
+
+        // after the caller returns the chooser covers the app; on return Completed is raised before the page is shown again
+        internal void Run(Func<TTaskEventArgs> choose)
+        {
+            TTaskEventArgs e = null;
+            AppCover.Run(() => e = choose(), () => Completed?.Invoke(this, e));
         }
 
         internal static PhotoResult AskPhoto(string what)
