@@ -32,6 +32,8 @@ namespace TALRORO.WindowsMobileLibrary
 
         public void PopBarOpen(ControlBase ThisPopBar)
         {
+            if (pop != null)
+                pop.IsOpen = false;
             pop = new Popup();
             pop.Child = ThisPopBar;
             pop.IsOpen = true;

@@ -143,7 +143,7 @@ namespace TALRORO.WindowsMobileLibrary
                     if (ei.Name == eventName)
                     {
                         // IF you want CLEAR event handler
-                        FieldInfo fi = ei.DeclaringType.GetField("EventHandler",
+                        FieldInfo fi = ei.DeclaringType.GetField(ei.Name,
                                            BindingFlags.Public | BindingFlags.NonPublic |
                                            BindingFlags.Instance);
                         if (fi == null) break;

@@ -69,6 +69,7 @@ namespace TALRORO.Tests
             Run("check RememberName");
             LogOn("acc1");
             Assert.Equal("acc1", Settings["name"]);
+            Assert.NotEqual("pw", Settings["password"]);
             Run("quit");
             Phone second = Phone.Start(Server.Host);
             Assert.Equal("FolderFileList", second.Page.GetType().Name);
@@ -183,7 +184,7 @@ namespace TALRORO.Tests
             Assert.Equal("MyAccount", PageName);
             foreach (string s in new[] { "\"acc1\"", "\"acc1@test.example\"", "\"Free User\"", "\"$0.00\"", "\"2 KB\"", "\"2 GB\"" })
                 Assert.Contains(s, shown);
-            Assert.Contains("/api/secure/autologon.aspx?sesID=" + WellaNoSystem.Instance.SessionID, Run("tap Link"));
+            Assert.Contains("[WebBrowser] https://" + WellaNoSystem.Instance.Host + "/api/secure/autologon.aspx?sesID=" + WellaNoSystem.Instance.SessionID, Run("tap Link"));
         }
 
         [Fact]

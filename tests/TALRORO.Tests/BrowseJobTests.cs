@@ -232,8 +232,10 @@ namespace TALRORO.Tests
             Assert.Equal(page, PageName);
         }
 
-        [Fact]
-        public void NewTextFileOverANameTheListMissesAsksTheServersQuestion()
+        [Theory]
+        [InlineData("ok", "new")]
+        [InlineData("cancel", "bytes of \\todo.txt")]
+        public void NewTextFileOverANameTheListMissesAsksTheServersQuestion(string answer, string held)
         {
             LogOnWith();
             Put("\\todo.txt");
@@ -241,8 +243,13 @@ namespace TALRORO.Tests
             Run("appbar 1");
             Run("type NewFileName todo");
             Run("type txtContent new");
-            Assert.Contains(Box(AppResource.UploadCompleteText), Run("appbar 0", "ok"));
-            Assert.Equal("new", Text("\\todo.txt"));
+            string shown = Run("appbar 0", answer);
+            Assert.Contains(string.Format(AppResource.SameFileNameText, "todo.txt"), shown);
+            Assert.Equal(answer == "ok", shown.Contains(Box(AppResource.UploadCompleteText)));
+            Assert.Equal(held, Text("\\todo.txt"));
+            // the text's cache file is let go
+            using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
+                store.OpenFile("txtCache\\textCache.txt", FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
         }
 
         [Theory]

@@ -247,6 +247,20 @@ namespace TALRORO.Tests
         }
 
         [Fact]
+        public void GalleryThatCannotSaveShowsTheErrorAndTheAppGoesOn()
+        {
+            string blocked = Path.Combine(Server.DataFolder, "blocked");
+            File.WriteAllText(blocked, "");
+            MediaLibrary.SavedPicturesFolder = Path.Combine(blocked, "gallery");
+            LogOnWith("\\p.jpg");
+            Run("pick FolderFileListView 0");
+            Run("appbar 2");
+            Assert.Contains(Box(AppResource.ErrorText), Run("appbar 0"));
+            Assert.Equal("OpenFile", PageName);
+            Assert.Null(Phone.Crash);
+        }
+
+        [Fact]
         public void GalleryRefusesAPng()
         {
             LogOnWith("\\p.png");
@@ -381,14 +395,14 @@ namespace TALRORO.Tests
             Assert.Equal(buttons, string.Join("|", shown));
         }
 
-        [Fact]
-        public void VoiceIsRecordedPlayedAndUploaded()
+        // the header of a wave file of 16-bit mono samples at 16 kHz
+        private static byte[] WaveHeader(int dataSize)
         {
             MemoryStream wav = new MemoryStream();
             using (BinaryWriter w = new BinaryWriter(wav))
             {
                 w.Write(Encoding.ASCII.GetBytes("RIFF"));
-                w.Write(36 + 2000);
+                w.Write(36 + dataSize);
                 w.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
                 w.Write(16);
                 w.Write((short)1);
@@ -398,27 +412,35 @@ namespace TALRORO.Tests
                 w.Write((short)2);
                 w.Write((short)16);
                 w.Write(Encoding.ASCII.GetBytes("data"));
-                w.Write(2000);
-                for (int i = 0; i < 1000; i++)
-                    w.Write((short)(i * 30));
+                w.Write(dataSize);
             }
-            byte[] sound = wav.ToArray();
+            return wav.ToArray();
+        }
+
+        [Fact]
+        public void VoiceIsRecordedPlayedAndUploaded()
+        {
+            byte[] sound = WaveHeader(2000).Concat(Enumerable.Range(0, 1000).SelectMany(i => BitConverter.GetBytes((short)(i * 30)))).ToArray();
             string file = Path.Combine(Server.DataFolder, "voice.wav");
             File.WriteAllBytes(file, sound);
             LogOnWith("\\Voice");
             Run("go /Action/VoiceUpload.xaml?UploadPath=\\Voice");
+            TextBlock time = (TextBlock)Phone.Find("recordTime");
             Run("tap btnReCordVoice", file);
+            Assert.True(Phone.RunUntil(() => time.Text == "00:00:02", TimeSpan.FromSeconds(5)));
             Run("tap btnReCordVoiceOver");
-            // a second take replaces the first and is uploaded once
+            // a second take replaces the first, counts its time from zero and is uploaded once
             string take = Path.Combine(Server.DataFolder, "take.wav");
             File.WriteAllBytes(take, sound.Take(1000).ToArray());
             Run("tap btnReCordVoice", take);
+            Assert.True(Phone.RunUntil(() => time.Text != "00:00:02", TimeSpan.FromSeconds(5)));
+            Assert.Equal("00:00:01", time.Text);
             Run("tap btnReCordVoiceOver");
             Assert.Contains("[SoundEffect] playing 1000 bytes", Run("tap btnReCordVoicePlay"));
             Run("appbar 0");
             Run("type txtVoiceName memo");
             Run("appbar 0");
-            Assert.Equal(sound.Take(1000), Bytes("\\Voice\\memo.wav"));
+            Assert.Equal(WaveHeader(1000).Concat(File.ReadAllBytes(take)), Bytes("\\Voice\\memo.wav"));
             Assert.Equal("FolderFileList", PageName);
             // a second visit records and uploads like the first
             Run("go /Action/VoiceUpload.xaml?UploadPath=\\Voice");
@@ -427,7 +449,7 @@ namespace TALRORO.Tests
             Run("appbar 0");
             Run("type txtVoiceName memo2");
             Assert.DoesNotContain("[crash]", Run("appbar 0"));
-            Assert.Equal(sound, Bytes("\\Voice\\memo2.wav"));
+            Assert.Equal(WaveHeader(sound.Length).Concat(sound), Bytes("\\Voice\\memo2.wav"));
             Assert.Equal("FolderFileList", PageName);
         }
     }

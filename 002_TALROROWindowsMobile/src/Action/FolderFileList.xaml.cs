@@ -991,6 +991,11 @@ namespace TALRORO.WindowsMobile.Action
                             NavigationService.GoBack();
                         }
                     }
+                    else if (ThisListNum < ThisObjList.Count - 1)
+                    {
+                        this.ThisListNum++;
+                        this.SetThumbToOneItem(ThisObjList[ThisListNum]);
+                    }
                 });
             }
         }

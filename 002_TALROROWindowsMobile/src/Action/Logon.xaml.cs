@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO.IsolatedStorage;
+using System.Security.Cryptography;
+using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
@@ -24,7 +26,7 @@ namespace TALRORO.WindowsMobile.Action
             if (userSettings.Contains("name") && userSettings.Contains("password"))
             {
                 this.txtName.Text = (string)userSettings["name"];
-                this.txtPassword.Password = (string)userSettings["password"];
+                this.txtPassword.Password = RememberedPassword();
                 RememberName.IsChecked = true;
             }
             else
@@ -102,12 +104,8 @@ namespace TALRORO.WindowsMobile.Action
             }
 
             apiUtil.APIRedirect(GetHostComplete);
-            //是否记住用户名
-            if ((bool)RememberName.IsChecked)
-            {
-                RemembermeEvent();
-            }
-            else
+            //是否记住用户名：登录成功后才记住
+            if (!(bool)RememberName.IsChecked)
             {
                 userSettings.Remove("name");
                 userSettings.Remove("password");
@@ -147,6 +145,10 @@ namespace TALRORO.WindowsMobile.Action
             if (fRet.Result)
             {
                 this.Dispatcher.BeginInvoke(() =>{
+                    if ((bool)RememberName.IsChecked)
+                    {
+                        RemembermeEvent();
+                    }
                     this.NavigationService.Navigate(new Uri("/Action/FolderFileList.xaml", UriKind.Relative));
                     PopBarClose();
                 });
@@ -276,16 +278,31 @@ namespace TALRORO.WindowsMobile.Action
         //记住我事件
         private void RemembermeEvent()
         {
+            //密码加密后存放
+            string password = Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(this.txtPassword.Password), null));
             //先判断是否存过
             if (userSettings.Contains("name") && userSettings.Contains("password"))
             {
                 userSettings["name"] = this.txtName.Text.Trim();
-                userSettings["password"] = this.txtPassword.Password;
+                userSettings["password"] = password;
             }
             else
             {
                 userSettings.Add("name", this.txtName.Text.Trim());
-                userSettings.Add("password", this.txtPassword.Password);
+                userSettings.Add("password", password);
+            }
+        }
+
+        //记住的密码；旧版本存的是明文
+        private string RememberedPassword()
+        {
+            try
+            {
+                return Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String((string)userSettings["password"]), null));
+            }
+            catch (Exception)
+            {
+                return (string)userSettings["password"];
             }
         }
 

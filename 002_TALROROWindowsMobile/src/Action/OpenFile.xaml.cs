@@ -164,13 +164,12 @@ namespace TALRORO.WindowsMobile.Action
                             }
                         }
                     }
-                    catch (Exception ex)
+                    catch (Exception)
                     {
                         this.Dispatcher.BeginInvoke(() =>
                         {
                             PopBarClose();
                         });
-                        throw ex;
                     }
                 });
                 thread.Start();

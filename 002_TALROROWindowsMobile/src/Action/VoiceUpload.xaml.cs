@@ -4,7 +4,9 @@ using TALRORO.WindowsMobileLibrary;
 using Microsoft.Phone.Shell;
 using Microsoft.Xna.Framework.Audio;
 using System;
+using System.IO;
 using System.IO.IsolatedStorage;
+using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -85,12 +87,33 @@ namespace TALRORO.WindowsMobile.Action
                 appISOStorage.DeleteFile("VoiceUpCache\\aaaa.wav");
             appISOStorage.CreateDirectory("VoiceUpCache");
             mStream = new IsolatedStorageFileStream("VoiceUpCache\\aaaa.wav", System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite, appISOStorage);
+            WriteWaveHeader(0);
             appISOStorage.GetFileNames("VoiceUpCache\\");
             btnReCordVoiceOver.IsEnabled = true;
             btnReCordVoice.IsEnabled = false;
+            dateTimeSpan = 0;
             timer.Start();
             mic.BufferReady += new EventHandler<EventArgs>(mic_BufferReady);
             mic.Start();
+        }
+
+        //麦克风给的是16位单声道PCM，文件前写上wave头
+        private void WriteWaveHeader(int dataSize)
+        {
+            BinaryWriter writer = new BinaryWriter(mStream);
+            writer.Write(Encoding.UTF8.GetBytes("RIFF"));
+            writer.Write(36 + dataSize);
+            writer.Write(Encoding.UTF8.GetBytes("WAVEfmt "));
+            writer.Write(16);
+            writer.Write((short)1);
+            writer.Write((short)1);
+            writer.Write(mic.SampleRate);
+            writer.Write(mic.SampleRate * 2);
+            writer.Write((short)2);
+            writer.Write((short)16);
+            writer.Write(Encoding.UTF8.GetBytes("data"));
+            writer.Write(dataSize);
+            writer.Flush();
         }
 
         private void btnReCordVoiceOver_Click(object sender, RoutedEventArgs e)
@@ -98,6 +121,8 @@ namespace TALRORO.WindowsMobile.Action
             mic.Stop();
             mic.BufferReady -= mic_BufferReady;
             timer.Stop();
+            mStream.Seek(0, SeekOrigin.Begin);
+            WriteWaveHeader((int)mStream.Length - 44);
             mStream.Close();
             SetUploadAppBar();
             btnReCordVoiceOver.IsEnabled = false;
@@ -110,7 +135,8 @@ namespace TALRORO.WindowsMobile.Action
 
             btnReCordVoice.IsEnabled = false;
             IsolatedStorageFileStream isolateStream = appISOStorage.OpenFile("VoiceUpCache\\aaaa.wav", System.IO.FileMode.Open);
-            byte[] data = new byte[isolateStream.Length];
+            byte[] data = new byte[isolateStream.Length - 44];
+            isolateStream.Seek(44, SeekOrigin.Begin);
             isolateStream.Read(data, 0, data.Length);
             SoundEffect sound = new SoundEffect(data, mic.SampleRate, AudioChannels.Mono);
             sound.Play();
@@ -128,7 +154,7 @@ namespace TALRORO.WindowsMobile.Action
         void UploadVoiceToServer()
         {
             IsolatedStorageFileStream isolateStream = appISOStorage.OpenFile("VoiceUpCache\\aaaa.wav", System.IO.FileMode.Open);
-            if (isolateStream.Length > 0 && !string.IsNullOrEmpty(path))
+            if (isolateStream.Length > 44 && !string.IsNullOrEmpty(path))
             {
 
                 UploadFileInfo upFile = new UploadFileInfo();
@@ -210,6 +236,7 @@ namespace TALRORO.WindowsMobile.Action
 
         private void Canel_Click(object sender, EventArgs e)
         {
+            ForRecordCanelOrDone.Completed -= ForRecordCanelOrDone_Completed;
             ForRecordCanelOrDone.Completed += new EventHandler(ForRecordCanelOrDone_Completed);
             ForRecordCanelOrDone.Begin();
             txtVoiceName.Text = "";

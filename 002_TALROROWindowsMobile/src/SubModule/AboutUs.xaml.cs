@@ -51,7 +51,7 @@ namespace TALRORO.WindowsMobile.SubModule
             String theLinkBtnURL = "http://"+DictUtil.GetValue("host") ;
             if (WellaNoSystem.Instance.SessionID != null)
             {
-                theLinkBtnURL = "http://" + WellaNoSystem.Instance.Host + "/api/secure/autologon.aspx?sesID=" + WellaNoSystem.Instance.SessionID;
+                theLinkBtnURL = "https://" + WellaNoSystem.Instance.Host + "/api/secure/autologon.aspx?sesID=" + WellaNoSystem.Instance.SessionID;
             }
             return theLinkBtnURL;
         }

@@ -23,6 +23,10 @@ namespace TALRORO.WindowsMobile.SubModule
             {
                 this.recordTimeMinute.Text = "0" + tmpMinute;
             }
+            else
+            {
+                this.recordTimeMinute.Text = "" + tmpMinute;
+            }
         } 
       
         private string SetTimeToString(int date)

@@ -103,6 +103,10 @@ namespace TALRORO.WindowsMobile.SubModule
                                 txtStream.Seek(0, SeekOrigin.Begin); // the first try read it to the end
                                 apiUtil.APIUpload(this.TextPath.Text, upFile, GetProGressInfo, UploadComplete, isOverwrite);
                             }
+                            else
+                            {
+                                txtStream.Close();
+                            }
                         }
                         else
                         {
@@ -129,7 +133,7 @@ namespace TALRORO.WindowsMobile.SubModule
 
         private void UploadTextDoc()
         {
-            upFile.FileName = upFile.FileName + ".txt";
+            upFile.FileName = NewFileName.Text + ".txt";
             upFile.CreateTime = DateTime.Now;
             upFile.ModifyTime = DateTime.Now;
             using (IsolatedStorageFile iFile = IsolatedStorageFile.GetUserStoreForApplication())

@@ -33,7 +33,7 @@ namespace TALRORO.WindowsMobile.SubModule
             ProgressData.DataContext = proInfo;
             double DoneSize = proInfo.DoneSize;  //当前进度
             double TotalSize = proInfo.TotalSize;  //总数
-            double pro = (DoneSize / TotalSize) * 100;
+            double pro = TotalSize == 0 ? 100 : (DoneSize / TotalSize) * 100;
             probar.Value = pro;
             txtNumProgress.Text = Convert.ToInt32(pro).ToString();
         }
