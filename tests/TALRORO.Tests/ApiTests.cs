@@ -1,6 +1,10 @@
 using System.IO.IsolatedStorage;
 using System.Security.Cryptography;
 using System.Text;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Logging;
 using TALRORO.Common;
 using TALRORO.Common.API;
 using TALRORO.Common.DataAccess;
@@ -51,8 +55,8 @@ namespace TALRORO.Tests
             return Run<FuncResult<long>>(cb => api.APIUpload(folder, f, null, cb, overwrite));
         }
 
-        // df.aspx into an isolated-storage file, as ShowFile and ImageDownloadUtil do; the bytes, or null on failure
-        private byte[] Download(string path, string size, out FuncResult<ObjItem> r)
+        // df.aspx into an isolated-storage file, as ShowFile and ImageDownloadUtil do (or by APIDownLoadFile); the bytes, or null on failure
+        private byte[] Download(string path, string size, out FuncResult<ObjItem> r, bool byDownLoadFile = false)
         {
             using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForAssembly())
             {
@@ -61,7 +65,14 @@ namespace TALRORO.Tests
                 {
                     using (IsolatedStorageFileStream s = store.CreateFile(name))
                     {
-                        r = Run<FuncResult<ObjItem>>(cb => api.APIDownloadImg(new ObjItem { ObjPath = path }, s, size, null, cb));
+                        ObjItem item = new ObjItem { ObjPath = path };
+                        r = Run<FuncResult<ObjItem>>(cb =>
+                        {
+                            if (byDownLoadFile)
+                                api.APIDownLoadFile(item, s, size, null, cb);
+                            else
+                                api.APIDownloadImg(item, s, size, null, cb);
+                        });
                         if (!r.Result)
                         {
                             return null;
@@ -77,6 +88,19 @@ namespace TALRORO.Tests
                     store.DeleteFile(name);
                 }
             }
+        }
+
+        // a server on a free loopback port that answers every call with answer; the calls go to it until Dispose
+        private static WebApplication Answering(RequestDelegate answer)
+        {
+            WebApplicationBuilder b = WebApplication.CreateSlimBuilder();
+            b.Logging.ClearProviders();
+            b.WebHost.UseUrls("http://127.0.0.1:0");
+            WebApplication w = b.Build();
+            w.Run(answer);
+            w.StartAsync().Wait();
+            WellaNoSystem.Instance.Host = new Uri(w.Urls.First()).Authority;
+            return w;
         }
 
         private static string Md5(byte[] b)
@@ -151,7 +175,7 @@ namespace TALRORO.Tests
             Assert.False(dup.Result);
             Assert.Equal(8, dup.ObjValue);
             Assert.True(Upload("\\", "a.txt", other, true).Result);
-            Assert.Equal(other, Download(@"\a.txt", "", out r));
+            Assert.Equal(other, Download(@"\a.txt", "", out r, true));
         }
 
         [Fact]
@@ -268,6 +292,31 @@ namespace TALRORO.Tests
             FuncResult<ObjItem> r;
             Assert.Null(Download(@"\nope.txt", "", out r));
             Assert.Equal(2, r.status);
+            Assert.Null(Download(@"\nope.txt", "", out r, true));
+            Assert.Equal(2, r.status);
+        }
+
+        [Fact]
+        public void A_download_answered_with_an_http_error_or_a_status_page_in_pieces_fails_with_its_cause()
+        {
+            FuncResult<ObjItem> r;
+            using (Answering(c => { c.Response.StatusCode = 500; return Task.CompletedTask; }))
+            {
+                Assert.Null(Download(@"\a.txt", "", out r));
+                Assert.Contains("500", r.Description);
+            }
+            using (Answering(async c =>
+            {
+                await c.Response.WriteAsync("<html><body>\n<p>RETURN_STATUS=2</p>\n<p>RETURN_STATUSDESCR=file ");
+                await c.Response.Body.FlushAsync();
+                await Task.Delay(300);
+                await c.Response.WriteAsync("not found</p>\n</body></html>\n");
+            }))
+            {
+                Assert.Null(Download(@"\a.txt", "", out r));
+                Assert.Equal(2, r.status);
+                Assert.Equal("file not found", r.Description);
+            }
         }
 
         [Fact]

@@ -71,10 +71,12 @@ namespace TALRORO.Tests
             }
         }
 
+        // an https address the app gave out, fetched over http (the server replacement has no https)
         private static byte[] Fetch(string url)
         {
+            Assert.StartsWith("https://", url);
             using (HttpClient c = new HttpClient())
-                return c.GetByteArrayAsync(url).Result;
+                return c.GetByteArrayAsync("http://" + url.Substring("https://".Length)).Result;
         }
 
         // the detail of the file at index i of the list, in edit mode
@@ -353,7 +355,7 @@ namespace TALRORO.Tests
             LogOnWith("\\Docs");
             Run("hold FolderFileListView 0");
             string said = Run("tap " + button);
-            Assert.Contains("[WebBrowser] http://" + Server.Host + "/api/secure/autologon.aspx?returnUrl="
+            Assert.Contains("[WebBrowser] https://" + Server.Host + "/api/secure/autologon.aspx?returnUrl="
                 + Uri.EscapeDataString(DictUtil.GetValue(setting)) + Node("\\Docs").Id + "&sesID=" + WellaNoSystem.Instance.SessionID, said);
             string shown = Run("show");
             Assert.DoesNotContain("popup:", shown);

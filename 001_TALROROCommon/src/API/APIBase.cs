@@ -212,6 +212,14 @@ namespace TALRORO.Common.API
                     catch (Exception e)
                     {
                         Zenvivan.Common.Util.LogUtil.LogError(e);
+                        throw;
+                    }
+                    finally
+                    {
+                        if (!string.IsNullOrEmpty(ufInfo.FilePath))
+                        {
+                            ufInfo.FileStreamReader.Close();
+                        }
                     }
                 }
             }
@@ -245,7 +253,7 @@ namespace TALRORO.Common.API
 
                     if (fdownload)
                     {
-                        string strTemp = Encoding.UTF8.GetString(data, 0, 1024 * 10);
+                        string strTemp = Encoding.UTF8.GetString(data, 0, Math.Min(len, 1024 * 10));
                         if (strTemp.IndexOf("RETURN_STATUS") <= 0)
                         {
                             fdownload = false;
@@ -324,6 +332,7 @@ namespace TALRORO.Common.API
                             }
                             this.outputFileStream.Close();
                             this.outputFileStream.Dispose();
+                            this.outputFileStream = null;//later chunks of the status reply are read as a plain reply
                             resType = ServersResponseType.ServersResponseNotDownload;
                         }
                     }
@@ -517,8 +526,10 @@ namespace TALRORO.Common.API
             }
             catch (TimeoutException)
             {
+                isRequestError = true;
                 fRet.Result = false;
                 fRet.Description = DictUtil.GetResource("API.Network.Error");
+                EndRequestToServer(fRet);
             }
             catch (Exception e)
             {
@@ -567,7 +578,8 @@ namespace TALRORO.Common.API
             }
             catch (WebException e)
             {
-                throw e;
+                fRet.Result = false;
+                fRet.Description = e.Message;
             }
             catch (Exception e)
             {

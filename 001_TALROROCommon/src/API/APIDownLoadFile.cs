@@ -57,8 +57,8 @@ namespace TALRORO.Common.API
                     mRetResult.status = int.Parse(strstatus);
                     fRet.status = int.Parse(strstatus);
                 }
-                mRetResult.Result = true;
-                mRetResult.Description = Zenvivan.Common.Util.DictUtil.GetResource("API.Successful");
+                mRetResult.Result = mRetResult.status == 0;
+                mRetResult.Description = mRetResult.Result ? Zenvivan.Common.Util.DictUtil.GetResource("API.Successful") : mapResults["RETURN_STATUSDESCR"];
             }
             else
             {

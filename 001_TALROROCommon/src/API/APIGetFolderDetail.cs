@@ -54,6 +54,10 @@ namespace TALRORO.Common.API
                         {
                             _FunRes.Description = Zenvivan.Common.Util.DictUtil.GetResource("API.Folder_NullInfo");
                         }
+                        else
+                        {
+                            _FunRes.Description = Zenvivan.Common.Util.DictUtil.GetResource("API.Error");
+                        }
                     }
                     else
                     {

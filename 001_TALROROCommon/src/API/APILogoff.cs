@@ -31,6 +31,11 @@ namespace TALRORO.Common.API
                         fRet.Description = (Zenvivan.Common.Util.DictUtil.GetResource("API.Successful"));
                     }
                 }
+                else
+                {
+                    fRet.Result = false;
+                    fRet.Description = (Zenvivan.Common.Util.DictUtil.GetResource("API.ServerUnknowError"));
+                }
             }
             else
             {

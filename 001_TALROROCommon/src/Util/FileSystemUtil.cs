@@ -188,11 +188,11 @@ namespace TALRORO.Common.Util
             return GetWebUrl("/api/secure/autologon.aspx?returnUrl=" + escapedRelativeUrl);
         }
 
-        // http://{Host}{appUrl}&sesID=..&srcID=..&refID=.. as APIBase.GetBaseUrlWithSessionID builds it
+        // https://{Host}{appUrl}&sesID=..&srcID=..&refID=.., as APIBase.GetBaseUrlWithSessionID(appURL, true) builds it
         private static string GetWebUrl(string appUrl)
         {
             WellaNoSystem sys = WellaNoSystem.Instance;
-            return "http://" + sys.Host + appUrl + "&sesID=" + sys.SessionID + "&srcID=" + sys.SrcID + "&refID=" + sys.RefID;
+            return "https://" + sys.Host + appUrl + "&sesID=" + sys.SessionID + "&srcID=" + sys.SrcID + "&refID=" + sys.RefID;
         }
     }
 }

@@ -94,6 +94,8 @@ namespace TALRORO.Common.Util
                 }
                 else if (type == ImageSize.Original)
                 {
+                    isoFileStream.Dispose();
+                    isoFile.DeleteFile(localfilepath + prefix + suffix + fileExtension);
                     throw new Exception("This function can not support original size.");
                 }
             }

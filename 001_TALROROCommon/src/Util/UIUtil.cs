@@ -32,7 +32,7 @@ namespace TALRORO.Common.Util
                         throw new Exception("can not support original size.");
                     }
                 }
-                else if (ThisItem.ObjPath.IndexOf(@"My Documents\My Encrypted Data") > 0)
+                else if (ThisItem.ObjPath.IndexOf(@"My Documents\My Encrypted Data") >= 0)
                 {
                     if (imagesize == ImageSize.Thumbnail)
                     {

@@ -22,7 +22,10 @@ namespace Zenvivan.Common.Util
 
         public static string GetValue(string filePath, string strID)
         {
-            return GetValue(filePath, strID, false);
+            lock (dictUtilLock)
+            {
+                return GetValue(filePath, strID, false);
+            }
         }
 
 
@@ -68,7 +71,10 @@ namespace Zenvivan.Common.Util
                 }
             }
 
-            return GetValue(m_SvcResPath, strID, isSilent);
+            lock (dictUtilLock)
+            {
+                return GetValue(m_SvcResPath, strID, isSilent);
+            }
         }
 
         private static void ReadConfiguration(string resourcePath, string svcResPath)
@@ -94,9 +100,10 @@ namespace Zenvivan.Common.Util
 
                 resourseContainer[svcResPath] = resource;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                LogUtil.LogError("Read resouce/configuration file error: filepath:"
+                    + resourcePath + " " + ex.Message + " " + ex.StackTrace);
             }
             finally
             {

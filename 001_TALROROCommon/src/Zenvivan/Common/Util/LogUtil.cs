@@ -383,7 +383,7 @@ namespace Zenvivan.Common.Util
 
         public static bool IsIsAvailableEmailAddress(String EmailAddress)
         {
-            return Regex.IsMatch(EmailAddress, @"\w+([-+.]\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*");
+            return Regex.IsMatch(EmailAddress, @"^\w+([-+.]\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*$");
         }
 
         public static bool IsWellaNoEmail(string EmailAddress)
