@@ -1,11 +1,12 @@
 using System.Globalization;
+using TALRORO.Common.Classes;
 using TALRORO.Common.DataAccess;
 using TALRORO.Common.Util;
 using Xunit;
 
 namespace TALRORO.Tests
 {
-    // Rules of 001 Common that the pages rest on: permission gates of the app bars and menus, and the server's date text.
+    // Rules of 001 Common: the permission gates of the pages' app bars and menus, the server's date text, and a ping that cannot start.
     public class CommonRulesTests
     {
         [Theory]
@@ -64,6 +65,13 @@ namespace TALRORO.Tests
             {
                 CultureInfo.CurrentCulture = saved;
             }
+        }
+
+        [Fact]
+        public void Ping_that_cannot_start_tells_the_caller()
+        {
+            // no host given: no PingCompleted can follow, so the caller must hear it now
+            Assert.ThrowsAny<ArgumentException>(() => new MyPing().SendAsync("", 1000, "tok-1"));
         }
     }
 }

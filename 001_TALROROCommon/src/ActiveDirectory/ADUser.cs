@@ -23,6 +23,7 @@ namespace TALRORO.Common.ActiveDirectory
         private const string strIsTALROROUser = "IsTALROROUser";
         private const string strCustomerID = "CustomerID";
         private const string strUserIcon = "UserIcon";
+        private const string strAuthIcon = "AuthIcon";
 
         #endregion
 
@@ -180,7 +181,13 @@ namespace TALRORO.Common.ActiveDirectory
         public bool IsAuthByAD
         {
             get { return isAuthByAD; }
-            set { SetProperty(ref isAuthByAD, value); }
+            set
+            {
+                if (SetProperty(ref isAuthByAD, value))
+                {
+                    NotifyPropertyChange(strAuthIcon);
+                }
+            }
         }
 
         /// <summary>
@@ -192,6 +199,7 @@ namespace TALRORO.Common.ActiveDirectory
             set
             {
                 authIconPath = value;
+                NotifyPropertyChange(strAuthIcon);
             }
         }
         public BitmapImage AuthIcon

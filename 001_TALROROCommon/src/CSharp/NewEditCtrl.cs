@@ -53,8 +53,8 @@ namespace TALRORO.Common.CSharp
             }
             else if (mObj.ObjType == 1)
             {
-                tb_Name.Text = mObj.ObjName.Substring(0, mObj.ObjName.LastIndexOf("."));
-                lb_ExtendName.Content = mObj.ObjName.Substring(mObj.ObjName.LastIndexOf("."));
+                tb_Name.Text = mObj.ObjName.Substring(0, mObj.ObjName.Length - FileSystemUtil.GetFileExtension(mObj.ObjName).Length);
+                lb_ExtendName.Content = FileSystemUtil.GetFileExtension(mObj.ObjName);
                 tb_Caption.Text = mObj.ObjCaption;
                 tb_Descr.Text = mObj.ObjDescr;
             }

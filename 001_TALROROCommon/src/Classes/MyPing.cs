@@ -50,7 +50,8 @@ namespace TALRORO.Common.Classes{
             ipaddress = hostNameOrAddress;
             timeOut = timeout;
             objtoken = userToken;
-            sendAsync();
+            triedtime = 0;
+            ping.SendAsync(ipaddress, timeOut, objtoken);
         }
         /// <summary>
         /// 异步发送PING

@@ -21,24 +21,24 @@ namespace TALRORO.Common.Encryption
             catch (IOException ioe)
             {
                 Util.LogUtil.LogError(ioe);
-                return 0;
+                return (int)EncryptResult.FailedToWrite;
             }
 
             long iFileLength = fileStream.Length;
 
-            int iEncryLength = (int)iFileLength / 16 * 16;
+            long iEncryLength = iFileLength / 16 * 16;
 
-            int index = 0;
+            long index = 0;
 
             byte[] bBlock = new byte[16];
             byte[] key = Encoding.UTF8.GetBytes(password);
 
-            RijndaelManaged myrijdael = new RijndaelManaged();
+            using RijndaelManaged myrijdael = new RijndaelManaged();
             myrijdael.Key = key;   
             myrijdael.Mode = CipherMode.CBC;
             myrijdael.Padding = PaddingMode.Zeros;
 
-            ICryptoTransform myriEncryptor = myrijdael.CreateEncryptor();
+            using ICryptoTransform myriEncryptor = myrijdael.CreateEncryptor();
 
 
             for (; index < iEncryLength; index += 16)

@@ -46,8 +46,10 @@ namespace TALRORO.Common.Util
 
             try
             {
-                System.Diagnostics.Process process = System.Diagnostics.Process.Start(startInfo);
-                return process.StandardOutput;
+                using (System.Diagnostics.Process process = System.Diagnostics.Process.Start(startInfo))
+                {
+                    return process.StandardOutput;
+                }
             }
             catch (Exception)
             {
@@ -98,6 +100,7 @@ namespace TALRORO.Common.Util
                         LogUtil.LogError(ex1);
                     }
                 }
+                sRdr.Close();
             }
             catch (Exception ex)
             {
@@ -179,6 +182,7 @@ namespace TALRORO.Common.Util
             {
                 Ping ping = new Ping();
                 PingReply pReply = ping.Send(ip, 2000);
+                ping.Dispose();
                 if (pReply.Status == IPStatus.Success)
                 {
                     return true;

@@ -73,7 +73,7 @@ namespace TALRORO.Common.Util
                     }
 
                 }
-                byte[] data = new byte[fileSize - offset - 1];
+                byte[] data = new byte[fileSize - offset];
                 fs.Read(data, 0, data.Length);
                 return data;
             }

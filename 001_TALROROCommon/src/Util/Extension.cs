@@ -110,7 +110,7 @@ public static string HashCode(this string str)
 				else
 				{
 					total = 0;
-					if (buff2[1] == '\r')
+					if (size == 2 && buff2[1] == '\r')
 					{
 						buff[pos++] = buff2[0];
 						bReader.ReadChar();		// this is the next char after '\r'
@@ -124,12 +124,12 @@ public static string HashCode(this string str)
 					{
 						buff[pos] = buff2[0];
 						buff[pos + 1] = buff2[1];
-						pos += 2;
-						if (pos >= buffsize)
+						pos += size;
+						if (pos >= buffsize - 1)
 						{
 							if (sb == null)
 								sb = new StringBuilder(buffsize + 80);
-							sb.Append(buff, 0, buffsize);
+							sb.Append(buff, 0, pos);
 							pos = 0;
 						}
 					}

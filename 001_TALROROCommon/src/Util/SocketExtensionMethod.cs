@@ -32,6 +32,10 @@ namespace TALRORO.Common.Util
                 socket.Close();
                 socket.Dispose();
             }
+            else if (InSocketAsyncEvent.SocketError != SocketError.Success)
+            {
+                throw new SocketException((int)InSocketAsyncEvent.SocketError);
+            }
         }
         /// <summary>
         /// 按照同步的方式发送数据
@@ -65,6 +69,11 @@ namespace TALRORO.Common.Util
             {
                 socket.Close();
                 socket.Dispose();
+                throw new SocketException((int)SocketError.TimedOut);
+            }
+            else if (InSocketAsyncEvent.SocketError != SocketError.Success)
+            {
+                throw new SocketException((int)InSocketAsyncEvent.SocketError);
             }
         }
 

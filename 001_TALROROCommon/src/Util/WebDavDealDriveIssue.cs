@@ -46,6 +46,7 @@ namespace TALRORO.Common.Util
                                        process1.StartInfo.FileName = key + ":";
                                        process1.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                                        process1.Start();
+                                       process1.Dispose();
                                        LogUtil.LogInfo("Start to check drive: " + key);
 
                                    }

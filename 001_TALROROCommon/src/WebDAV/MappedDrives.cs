@@ -61,7 +61,7 @@ namespace TALRORO.Common.WebDAV
                 item.driveName = driveName == null ? "" : driveName;
                 item.cloudPath = cloudPath == null ? "" : cloudPath;
                 item.driveURL = driveURL == null ? "" : driveURL;
-                item.driveType = driveType == "WebDAV" ? DirInfo.DirType.WebDAV : DirInfo.DirType.Subst;
+                item.driveType = Enum.TryParse(driveType, out DirInfo.DirType dirType) ? dirType : DirInfo.DirType.Subst;
                 item.customerID = WellaNoSystem.Instance.Customer.CustomerID.ToString();
 
                 driveList.Add(item);

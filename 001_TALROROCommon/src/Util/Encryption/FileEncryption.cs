@@ -16,7 +16,7 @@ namespace TALRORO.Common.Util.Encryption
             try
             {
                 // AES加密密钥
-                string AESKey = StringUtil.GetRandomString(8);
+                string AESKey = StringUtil.GetRandomString(32);
 
                 // 设置需要写入的文件的总大小
                 if (destFileStream.CanSeek)
@@ -41,8 +41,9 @@ namespace TALRORO.Common.Util.Encryption
 
                 return bAESEncryptFile;
             }
-            catch
+            catch (Exception err)
             {
+                LogUtil.LogError(err);
                 return false;
             }
             finally
@@ -212,7 +213,7 @@ namespace TALRORO.Common.Util.Encryption
         {
             bool bSuccess = false;
 
-            FileStream destDecryptedFileStream = new FileStream(destDecryptedFile, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None);
+            FileStream destDecryptedFileStream = new FileStream(destDecryptedFile, FileMode.Create, FileAccess.Write, FileShare.None);
             try
             {
                 if (Decrypt(sourceFileStream, destDecryptedFileStream, privateKey))
