@@ -442,7 +442,7 @@ namespace TALRORO.Tests
             Run("appbar 0");
             Run("type txtVoiceName memo");
             Run("appbar 0");
-            Assert.Equal(WaveHeader(1000).Concat(File.ReadAllBytes(take)), Bytes("\\Voice\\memo.wav"));
+            Assert.Equal(WaveHeader(1000).Concat(sound.Take(1000)), Bytes("\\Voice\\memo.wav"));
             Assert.Equal("FolderFileList", PageName);
             // a second visit records and uploads like the first
             Run("go /Action/VoiceUpload.xaml?UploadPath=\\Voice");

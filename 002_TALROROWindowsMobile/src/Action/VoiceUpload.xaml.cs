@@ -25,6 +25,7 @@ namespace TALRORO.WindowsMobile.Action
         string path;
         DispatcherTimer timer;
         int dateTimeSpan;
+        const int WaveHeaderSize = 44;
         Popup pop;
         public VoiceUpload()
         {
@@ -122,7 +123,7 @@ namespace TALRORO.WindowsMobile.Action
             mic.BufferReady -= mic_BufferReady;
             timer.Stop();
             mStream.Seek(0, SeekOrigin.Begin);
-            WriteWaveHeader((int)mStream.Length - 44);
+            WriteWaveHeader((int)mStream.Length - WaveHeaderSize);
             mStream.Close();
             SetUploadAppBar();
             btnReCordVoiceOver.IsEnabled = false;
@@ -135,8 +136,8 @@ namespace TALRORO.WindowsMobile.Action
 
             btnReCordVoice.IsEnabled = false;
             IsolatedStorageFileStream isolateStream = appISOStorage.OpenFile("VoiceUpCache\\aaaa.wav", System.IO.FileMode.Open);
-            byte[] data = new byte[isolateStream.Length - 44];
-            isolateStream.Seek(44, SeekOrigin.Begin);
+            byte[] data = new byte[isolateStream.Length - WaveHeaderSize];
+            isolateStream.Seek(WaveHeaderSize, SeekOrigin.Begin);
             isolateStream.Read(data, 0, data.Length);
             SoundEffect sound = new SoundEffect(data, mic.SampleRate, AudioChannels.Mono);
             sound.Play();
@@ -154,7 +155,7 @@ namespace TALRORO.WindowsMobile.Action
         void UploadVoiceToServer()
         {
             IsolatedStorageFileStream isolateStream = appISOStorage.OpenFile("VoiceUpCache\\aaaa.wav", System.IO.FileMode.Open);
-            if (isolateStream.Length > 44 && !string.IsNullOrEmpty(path))
+            if (isolateStream.Length > WaveHeaderSize && !string.IsNullOrEmpty(path))
             {
 
                 UploadFileInfo upFile = new UploadFileInfo();

@@ -18,15 +18,7 @@ namespace TALRORO.WindowsMobile.SubModule
 
         public void AddMinut(int minute)
         {
-            int tmpMinute = StringUtil.StrToInt(this.recordTimeMinute.Text) + minute;
-            if (tmpMinute < 10)
-            {
-                this.recordTimeMinute.Text = "0" + tmpMinute;
-            }
-            else
-            {
-                this.recordTimeMinute.Text = "" + tmpMinute;
-            }
+            this.recordTimeMinute.Text = SetTimeToString(minute);
         } 
       
         private string SetTimeToString(int date)
