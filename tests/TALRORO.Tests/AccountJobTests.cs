@@ -8,7 +8,7 @@ using Zenvivan.Common.Util;
 
 namespace TALRORO.Tests
 {
-    // Account and session jobs (issue 6): log on, remember me, sign up, links, exit, log off, forget me,
+    // Account and session jobs: log on, remember me, sign up, links, exit, log off, forget me,
     // session timeout, my account, suspend/resume.
     public class AccountJobTests : AppJobTest
     {

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace TALRORO.Tests
 {
-    // Browse and create jobs (issue 7): my storage, open, back, refresh, shares, new folder, new text file, photo upload.
+    // Browse and create jobs: my storage, open, back, refresh, shares, new folder, new text file, photo upload.
     public class BrowseJobTests : AppJobTest
     {
         // a real 8x8 PNG

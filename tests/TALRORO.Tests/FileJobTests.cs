@@ -14,7 +14,7 @@ using Zenvivan.Common.Util;
 
 namespace TALRORO.Tests
 {
-    // File jobs (issue 8): file detail, next/previous, detail mode, edit, refresh, download and open,
+    // File jobs: file detail, next/previous, detail mode, edit, refresh, download and open,
     // the long-press menu, voice upload.
     public class FileJobTests : AppJobTest
     {
