@@ -64,7 +64,7 @@ namespace TALRORO.Common.Encryption
 			
             myriEncryptor.Dispose();
 
-            return 0;
+            return (int)EncryptResult.OK;
         } 
     }
 }
