@@ -89,7 +89,7 @@ namespace TalroroServer
             b.Services.Configure<FormOptions>(o => o.MultipartBodyLengthLimit = long.MaxValue);
             WebApplication app = b.Build();
             ServerApp s = new ServerApp(app, new Store(dataFolder, maxSpace));
-            ((IApplicationBuilder)app).Run(s.Handle);
+            app.Run(s.Handle);
             app.StartAsync().GetAwaiter().GetResult();
             s.Address = new Uri(app.Urls.First()).Authority;
             return s;

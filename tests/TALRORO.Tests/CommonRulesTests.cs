@@ -6,7 +6,7 @@ using Xunit;
 
 namespace TALRORO.Tests
 {
-    // Rules of 001 Common: the permission gates of the pages' app bars and menus, the server's date text, and a ping that cannot start.
+    // Rules of TALRORO.Common: the permission gates of the pages' app bars and menus, the server's date text, and a ping that cannot start.
     public class CommonRulesTests
     {
         [Theory]
